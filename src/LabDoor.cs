@@ -15,8 +15,6 @@ using FarseerPhysics.Common;
 using FarseerPhysics.Common.Decomposition;
 using FarseerPhysics.Common.PolygonManipulation;
 using FarseerPhysics.Factories;
-using FarseerPhysics.Common.TextureTools;
-using FarseerPhysics.Controllers;
 using FarseerPhysics.DebugView;
 
 namespace Zalvavo

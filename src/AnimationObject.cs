@@ -228,6 +228,8 @@ namespace Zalvavo
             if (middleOrigin)
                 this._origin = new Vector2(_frameRectangle[0].Width / 2, _frameRectangle[0].Height / 2);     
         }
+        public AnimationObject(Vector2 position, float rotation, Vector2 scale, Texture2D texture)
+            : this(position, rotation, scale, texture, false, 0f, Color.White, 1, 1, true) { }
         /// <summary>
         /// アニメーションオブジェクトをインスタンス化
         /// 長方形,回転,テクスチャ,ループするか,フレーム更新間隔(milli second),テクスチャの横方向の分割数,テクスチャの縦方向の分割数

@@ -74,7 +74,7 @@ namespace Zalvavo
           this._stand = new EnemyBehaviors.Stand(this._animator, c2, new Vector2(0, 0), new Vector2(5, 5), 5f, this._body);
           // The sword is created in the same world and attached to this body. It needs _world and
           // _body, so CreateBody must come first.
-          this._arms = new Sword(this._world, 70f, 70f, this._body, ArmsBelong.EnemyArms);
+          this._arms = new Sword(this._world, 70f, 70f, this._body, _explosionManager);
           // The sword rests 60 px to the left of and 20 px below the body centre (converted to
           // simulation units), unrotated and facing left.
           _arms.SetOriginalLocalPosition(ConvertUnits.ToSimUnits(new Vector2(-60, 20)), MathHelper.ToRadians(0), Directs.Left);

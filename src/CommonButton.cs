@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input.Touch;
-using Zalvavo.Display;
 using Microsoft.Xna.Framework.Audio;
 
 namespace Zalvavo
@@ -288,8 +287,8 @@ namespace Zalvavo
             {
                 // The text is centred on the unscaled frame, so with a Scale other than 1 it
                 // drifts off the button centre.
-                spriteBatch.DrawString(Display.Art.GameFont, _name, _position + new Vector2(_frameWidth / 2, _frameHeight / 2)
-                    , _fontColor, 0, Display.Art.GameFont.MeasureString(_name) / 2, _fontScale, SpriteEffects.None, 0f);
+                spriteBatch.DrawString(Art.GameFont, _name, _position + new Vector2(_frameWidth / 2, _frameHeight / 2)
+                    , _fontColor, 0, Art.GameFont.MeasureString(_name) / 2, _fontScale, SpriteEffects.None, 0f);
             }
         }
     }

@@ -9,11 +9,8 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
 
-using Zalvavo.Inputs;
 using Zalvavo.Weapons;
-using Zalvavo.Logics;
 using Zalvavo.GamePlayer;
-using Zalvavo.StaticPool;
 
 #endregion
 namespace Zalvavo

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Zalvavo.EnemyBehaviors;
 using Zalvavo.Weapons;
 using FarseerPhysics.Factories;
-using Zalvavo.Display;
 using FarseerPhysics.Common.Decomposition;
 
 using FarseerPhysics;

@@ -32,7 +32,7 @@ namespace Zalvavo
         public override Bullet Copy()
         {
             // The first texture is passed for both arguments.
-            LaserBullet bullet = new LaserBullet(_animation.Texture, _animation.Texture, injury, _animation.FrameRectangle.Count);
+            LaserBullet bullet = new LaserBullet(_animation.Texture, _animation.Texture, z, _animation.FrameRectangle.Count);
             return bullet;
         }
 

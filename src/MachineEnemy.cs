@@ -4,10 +4,7 @@ using FarseerPhysics.Factories;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using FarseerPhysics;
-using Zalvavo.Drawing;
 using Zalvavo.EnemyBehaviors;
-using Zalvavo.Collision;
-using Zalvavo.Animation;
 namespace Zalvavo
 {
     public class MachineEnemy:Enemy

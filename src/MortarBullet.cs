@@ -6,7 +6,6 @@ using FarseerPhysics;
 using FarseerPhysics.Common;
 using FarseerPhysics.Dynamics.Contacts;
 using FarseerPhysics.Factories;
-using Zalvavo.Commands;
 using Zalvavo.Weapons;
 
 namespace Zalvavo
@@ -33,7 +32,7 @@ namespace Zalvavo
 
         public override Bullet Copy()
         {
-            MortarBullet bullet = new MortarBullet(_animation.Texture, injury, _animation.FrameRectangle.Count);
+            MortarBullet bullet = new MortarBullet(_animation.Texture, z, _animation.FrameRectangle.Count);
             return bullet;
         }
 
@@ -58,7 +57,7 @@ namespace Zalvavo
                 Enemy enemy = (Enemy)f2.Body.UserData;
                 Vector2 speedDir = f2.Body.Position - f1.Body.Position;
                 Vector2 dir = speedDir.Length() < 0.001f ? Vector2.Zero : Vector2.Normalize(f2.Body.Position - f1.Body.Position);
-                enemy.OnBeAttacked(injury, dir);
+                enemy.OnBeAttacked(z, dir);
                 for (int i = 0; i < _buffs.Count; ++i)
                 {
                     enemy.AddBuff(BuffFactory.ProduceGameBuff(_buffs[i]));
@@ -68,7 +67,7 @@ namespace Zalvavo
 			{
 				GameObstacle obs = (GameObstacle)f2.Body.UserData;
 				Vector2 dir = (f2.Body.Position - f1.Body.Position).Length() < 0.001f ? Vector2.Zero : Vector2.Normalize(f2.Body.Position - f1.Body.Position);
-				obs.OnBeAttacked(injury, dir);
+				obs.OnBeAttacked(z, dir);
                 for (int i = 0; i < _buffs.Count; ++i)
                 {
                     obs.AddBuff(BuffFactory.ProduceGameBuff(_buffs[i]));
@@ -94,7 +93,7 @@ namespace Zalvavo
 
 			_body.UserData = this;
 			Body.OnCollision += BulletOnCollisioin;
-			Body.ApplyLinearImpulse(this.speed); //发射到前面
+			Body.ApplyLinearImpulse(this.u); //发射到前面
 			// Unlike the other bullets, this shell falls under gravity, which gives it an arc.
 			Body.IgnoreGravity = false;                 //执行重力操作
 			Body.Position = ConvertUnits.ToSimUnits(_animation.Position);

@@ -7,7 +7,6 @@ using FarseerPhysics.Common;
 using FarseerPhysics.Factories;
 using FarseerPhysics.Dynamics.Contacts;
 using FarseerPhysics.Collision.Shapes;
-using Zalvavo.Commands;
 using Zalvavo.Weapons;
 
 namespace Zalvavo
@@ -46,7 +45,7 @@ namespace Zalvavo
 
         public override Bullet Copy()
         {
-            PatriotBullet bullet = new PatriotBullet(_animation.Texture, injury, _animation.FrameRectangle.Count);
+            PatriotBullet bullet = new PatriotBullet(_animation.Texture, z, _animation.FrameRectangle.Count);
             return bullet;
         }
 
@@ -63,7 +62,7 @@ namespace Zalvavo
                 Enemy enemy = (Enemy)f2.Body.UserData;
                 Vector2 speedDir = f2.Body.Position - Body.Position;
                 Vector2 dir = speedDir.Length() < 0.001f ? Vector2.Zero : Vector2.Normalize(f2.Body.Position - Body.Position);
-                enemy.OnBeAttacked(injury, dir);
+                enemy.OnBeAttacked(z, dir);
             }
             Vector2 pos = ConvertUnits.ToDisplayUnits(points[0]);
             _bulletState = BulletState.Dead; 

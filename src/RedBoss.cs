@@ -4,10 +4,7 @@ using FarseerPhysics.Factories;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using FarseerPhysics;
-using Zalvavo.Drawing;
 using Zalvavo.EnemyBehaviors;
-using Zalvavo.Collision;
-using Zalvavo.Animation;
 namespace Zalvavo
 {
     public class RedBoss:Boss
@@ -135,7 +132,7 @@ namespace Zalvavo
             //產生爆炸效果
             Vector2 p = ConvertUnits.ToDisplayUnits(_body.Position);
             // The explosion is spawned at the body centre in display units.
-            ab.CreateExplosion(new OriginExplosion(p, Art.BossDeadExplosion, 37, new Vector2(3.5f, 3.5f), 7, 3, new Vector2(15, 0), this._deadExplosionSound));
+            _explosionManager.CreateExplosion(new OriginExplosion(p, Art.BossDeadExplosion, 37, new Vector2(3.5f, 3.5f), 7, 3, new Vector2(15, 0), this._deadExplosionSound));
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using FarseerPhysics.Factories;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using FarseerPhysics;
-using Zalvavo.Drawing;
 namespace Zalvavo
 {
     public class RedEnemy:Enemy

@@ -7,7 +7,6 @@ using FarseerPhysics;
 using FarseerPhysics.Common;
 using FarseerPhysics.Factories;
 using FarseerPhysics.Dynamics.Contacts;
-using Zalvavo.Commands;
 using Zalvavo.Weapons;
 
 namespace Zalvavo
@@ -70,7 +69,7 @@ namespace Zalvavo
         /// </summary>
         public override Bullet Copy()
         {
-            SmallBullet bullet = new SmallBullet(_animation.Texture, injury, _animation.FrameRectangle.Count, _ratio, _animation.Scale,_maxDistance, _mirror);
+            SmallBullet bullet = new SmallBullet(_animation.Texture, z, _animation.FrameRectangle.Count, _ratio, _animation.Scale,_maxDistance, _mirror);
             return bullet;
         }
 
@@ -93,13 +92,13 @@ namespace Zalvavo
                 // When the two centres nearly coincide, the push direction is zero rather than
                 // normalising a near-zero vector.
                 Vector2 dir = speedDir.Length() < 0.001f ? Vector2.Zero : Vector2.Normalize(f2.Body.Position - _body.Position);
-                tool.OnBeAttacked(injury, dir, false);
+                tool.OnBeAttacked(z, dir, false);
             }
             else if (f2.CollisionCategories == Category.Cat5)
             {
                 GameObstacle obs = (GameObstacle)f2.Body.UserData;
                 Vector2 dir = (f2.Body.Position - f1.Body.Position).Length() < 0.001f ? Vector2.Zero : Vector2.Normalize(f2.Body.Position - f1.Body.Position);
-                obs.OnBeAttacked(injury, dir);
+                obs.OnBeAttacked(z, dir);
                 // Buffs are passed only to obstacles; tools take damage only.
                 for (int i = 0; i < _buffs.Count; ++i)
                 {
@@ -157,7 +156,7 @@ namespace Zalvavo
             {
                 // Drawn mirrored only while moving right; a speed of exactly zero draws
                 // unmirrored.
-                if (speed.X > 0)
+                if (u.X > 0)
                 {
                     _animation.MirrorDraw(spriteBatch);
                 }

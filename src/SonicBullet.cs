@@ -9,7 +9,6 @@ using FarseerPhysics.Dynamics.Contacts;
 using FarseerPhysics.Factories;
 using FarseerPhysics.Collision.Shapes;
 using Zalvavo.Weapons;
-using Zalvavo.Commands;
 namespace Zalvavo
 {
     /// <summary>
@@ -50,14 +49,14 @@ namespace Zalvavo
                 _sonicAnimationObject[i].Origin = new Vector2(_sonicAnimationObject[i].FrameRectangle[0].Width * 0.5f, _sonicAnimationObject[i].FrameRectangle[0].Height * 0.5f);
                 _sonicTime[i] = 0;
             }
-            this.injury = injury;
+            this.z = injury;
         }
 
         public override Bullet Copy()
         {
             // The first ring is the shared animation that the base class reads.
             _animation = _sonicAnimationObject[0];
-            SonicBullet bullet = new SonicBullet(_animation.Texture, injury, _animation.FrameRectangle.Count);
+            SonicBullet bullet = new SonicBullet(_animation.Texture, z, _animation.FrameRectangle.Count);
             return bullet;
         }
 
@@ -84,7 +83,7 @@ namespace Zalvavo
         public override void SetPosAndSpeed(Vector2 position, Vector2 speed)
         {
             _sonicAnimationObject[0].Position = position;
-            this.speed = speed;
+            this.u = speed;
         }
 
         public override bool BulletOnCollisioin(Fixture f1, Fixture f2, Contact contact)
@@ -101,13 +100,13 @@ namespace Zalvavo
                 GameTool tool = (GameTool)f2.UserData;
                 Vector2 speedDir = f2.Body.Position - _body.Position;
                 Vector2 dir = speedDir.Length() < 0.001f ? Vector2.Zero : Vector2.Normalize(f2.Body.Position - _body.Position);
-                tool.OnBeAttacked(injury, dir, false);
+                tool.OnBeAttacked(z, dir, false);
             }
             else if (f2.CollisionCategories == Category.Cat5)
             {
                 GameObstacle obs = (GameObstacle)f2.Body.UserData;
                 Vector2 dir = (f2.Body.Position - f1.Body.Position).Length() < 0.001f ? Vector2.Zero : Vector2.Normalize(f2.Body.Position - f1.Body.Position);
-                obs.OnBeAttacked(injury, dir);
+                obs.OnBeAttacked(z, dir);
                 for (int i = 0; i < _buffs.Count; ++i)
                 {
                     obs.AddBuff(BuffFactory.ProduceGameBuff(_buffs[i]));
@@ -134,7 +133,7 @@ namespace Zalvavo
             Body.OnCollision += BulletOnCollisioin;
             // The impulse is applied before the mass is set, so the launch speed depends on the
             // mass the fixture already had.
-            Body.ApplyLinearImpulse(this.speed);
+            Body.ApplyLinearImpulse(this.u);
             Body.Position = ConvertUnits.ToSimUnits(_animation.Position);
             Body.Mass = ConvertUnits.ToSimUnits(0.1f);//质量设为跟组件中的一样
             Body.IgnoreGravity = true;                 //子弹不受重力影响      
@@ -199,7 +198,7 @@ namespace Zalvavo
                     spt.MaskColor = new Color(new Vector4((_bulletFrameTime - _sonicTime[i]) / _bulletFrameTime));
                     // Rings drift by the launch speed in display units each draw call, independent
                     // of the physics body.
-                    spt.Position += speed * 0.7f;
+                    spt.Position += u * 0.7f;
                     spt.Rotation = _body.Rotation;
                     spt.Draw(spriteBatch);
                 }

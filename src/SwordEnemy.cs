@@ -70,7 +70,7 @@ namespace Zalvavo
             _fly = new Fly(this._animator, flyClip, new Vector2(1f, 1f), new Vector2(3, 3), 5, this._body);
             _attacktiveFly = new Fly(this._animator, attacktiveFlyClip, new Vector2(1.2f, 1f), new Vector2(3, 3), 5, this._body);
             _stand = new Stand(this._animator, standClip, new Vector2(0, 0), new Vector2(3, 3), 5, this._body);
-            _arms = new Sword(_world, 85, 5, _body, _bulletManager);
+            _arms = new Sword(_world, 85, 5, _body, _explosionManager);
             // The offset is in display pixels converted to sim units and is set for facing left,
             // matching the detection's starting direction.
             _arms.SetOriginalLocalPosition(ConvertUnits.ToSimUnits(new Vector2(-35, 20)), MathHelper.ToRadians(0), Directs.Left);

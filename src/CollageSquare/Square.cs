@@ -375,8 +375,8 @@ namespace Zalvavo.CollageSquare
                 if (input.InputTouch == InputTouch.Drag)
                 {
                     JudgeHintInWhereBox(BoxHint.NoHint);
-                    _hint.X = (int)input.DragVec2.X - _hint.BoxNumOfWidth * Art.BoxLength / 2 - 25;
-                    _hint.Y = (int)input.DragVec2.Y - _hint.BoxNumOfHeight * Art.BoxLength / 2 - 25;
+                    _hint.X = (int)input.DragVec2.X - _hint.BoxNumOfWidth * Constant.BoxLength / 2 - 25;
+                    _hint.Y = (int)input.DragVec2.Y - _hint.BoxNumOfHeight * Constant.BoxLength / 2 - 25;
 
                     if (!_showBlinkBox)
                     {
@@ -614,8 +614,8 @@ namespace Zalvavo.CollageSquare
         /// </summary>
         public Vector2 GetCorePosion()
         {
-            return new Vector2(_core.X + _core.BoxNumOfWidth * Art.BoxLength / 2,
-                               _core.Y + _core.BoxNumOfHeight * Art.BoxLength / 2);
+            return new Vector2(_core.X + _core.BoxNumOfWidth * Constant.BoxLength / 2,
+                               _core.Y + _core.BoxNumOfHeight * Constant.BoxLength / 2);
         }
 
         /// <summary>
@@ -820,11 +820,11 @@ namespace Zalvavo.CollageSquare
                 {
                     if (_hint.ShapeBoxes[i, j].Enable)
                     {
-                        int x = _hint.X - 63 + 27 + Art.BoxLength * i;
-                        int y = _hint.Y - 44 + 27 + Art.BoxLength * j;
+                        int x = _hint.X - 63 + 27 + Constant.BoxLength * i;
+                        int y = _hint.Y - 44 + 27 + Constant.BoxLength * j;
                         if (IsInSideofBoxes(x, y))
                         {
-                            _boxes[x / Art.BoxLength, y / Art.BoxLength].HintEnable = BoxHint.HintConnect;
+                            _boxes[x / Constant.BoxLength, y / Constant.BoxLength].HintEnable = BoxHint.HintConnect;
                         }
                     }
                 }
@@ -846,19 +846,19 @@ namespace Zalvavo.CollageSquare
                 {
                     if (_hint.ShapeBoxes[i, j].Enable)
                     {
-                        int x = _hint.X - 63 + 27 + Art.BoxLength * i;
-                        int y = _hint.Y - 44 + 27 + Art.BoxLength * j;
+                        int x = _hint.X - 63 + 27 + Constant.BoxLength * i;
+                        int y = _hint.Y - 44 + 27 + Constant.BoxLength * j;
                         if (IsInSideofBoxes(x, y))
                         {
                             // Disabled cells get HintDisable only when a visible hint is being
                             // drawn; clearing with NoHint overwrites them regardless.
-                            if (_boxes[x / Art.BoxLength, y / Art.BoxLength].Enable || hintenable == BoxHint.NoHint)
+                            if (_boxes[x / Constant.BoxLength, y / Constant.BoxLength].Enable || hintenable == BoxHint.NoHint)
                             {
-                                _boxes[x / Art.BoxLength, y / Art.BoxLength].HintEnable = hintenable;
+                                _boxes[x / Constant.BoxLength, y / Constant.BoxLength].HintEnable = hintenable;
                             }
                             else
                             {
-                                _boxes[x / Art.BoxLength, y / Art.BoxLength].HintEnable = BoxHint.HintDisable;
+                                _boxes[x / Constant.BoxLength, y / Constant.BoxLength].HintEnable = BoxHint.HintDisable;
                                 isHintInSideofBoxes = false;
                             }
                         }
@@ -900,14 +900,14 @@ namespace Zalvavo.CollageSquare
                 {
                     if (tool.ShapeBoxes[i, j].Enable)
                     {
-                        int x = tool.X - 63 + 27 + Art.BoxLength * i;
-                        int y = tool.Y - 44 + 27 + Art.BoxLength * j;
-                        if (x >= Art.BoxLength * _boxNumOfWidth || x <= 0 || y >= Art.BoxLength * _boxNumOfHeight || y <= 0)
+                        int x = tool.X - 63 + 27 + Constant.BoxLength * i;
+                        int y = tool.Y - 44 + 27 + Constant.BoxLength * j;
+                        if (x >= Constant.BoxLength * _boxNumOfWidth || x <= 0 || y >= Constant.BoxLength * _boxNumOfHeight || y <= 0)
                         {
                             return false;
                         }
                         int toolIndex = -1;
-                        if ((toolIndex = _boxes[x / Art.BoxLength, y / Art.BoxLength].ToolIndex) != -1)
+                        if ((toolIndex = _boxes[x / Constant.BoxLength, y / Constant.BoxLength].ToolIndex) != -1)
                         {
                             isHaveTool = true;
                             if (remove)
@@ -985,18 +985,18 @@ namespace Zalvavo.CollageSquare
                     {
                         if (_hint.ShapeBoxes[i, j].Enable)
                         {
-                            x = _hint.X - 63 + 27 + Art.BoxLength * i;
-                            y = _hint.Y - 44 + 27 + Art.BoxLength * j;
-                            _boxes[x / Art.BoxLength, y / Art.BoxLength].Enable = true;
-                            this._boxes[x / Art.BoxLength, y / Art.BoxLength].CanbeConnected = false;
+                            x = _hint.X - 63 + 27 + Constant.BoxLength * i;
+                            y = _hint.Y - 44 + 27 + Constant.BoxLength * j;
+                            _boxes[x / Constant.BoxLength, y / Constant.BoxLength].Enable = true;
+                            this._boxes[x / Constant.BoxLength, y / Constant.BoxLength].CanbeConnected = false;
                             // The new tool's index is the list count before it is added, which
                             // matches its position after the _toolList.Add below.
-                            _boxes[x / Art.BoxLength, y / Art.BoxLength].ToolIndex = this._toolList.Count;
-                            _boxes[x / Art.BoxLength, y / Art.BoxLength].Copy(_hint.ShapeBoxes[i, j]);
-                            _boxes[x / Art.BoxLength, y / Art.BoxLength].HintEnable = BoxHint.NoHint;
+                            _boxes[x / Constant.BoxLength, y / Constant.BoxLength].ToolIndex = this._toolList.Count;
+                            _boxes[x / Constant.BoxLength, y / Constant.BoxLength].Copy(_hint.ShapeBoxes[i, j]);
+                            _boxes[x / Constant.BoxLength, y / Constant.BoxLength].HintEnable = BoxHint.NoHint;
 
                             //放置周圍的框框
-                            EnableOrDisableConnectingBox(_hint.ShapeBoxes[i, j], x / Art.BoxLength, y / Art.BoxLength, true);
+                            EnableOrDisableConnectingBox(_hint.ShapeBoxes[i, j], x / Constant.BoxLength, y / Constant.BoxLength, true);
                         }
                     }
                 }
@@ -1053,9 +1053,9 @@ namespace Zalvavo.CollageSquare
                 {
                     if (tool.ShapeBoxes[i, j].Enable)
                     {
-                        int x = tool.X - 63 + 27 + Art.BoxLength * i;
-                        int y = tool.Y - 44 + 27 + Art.BoxLength * j;
-                        if (x / Art.BoxLength >= _boxNumOfWidth || x <= 0 || y / Art.BoxLength >= _boxNumOfHeight || y <= 0)
+                        int x = tool.X - 63 + 27 + Constant.BoxLength * i;
+                        int y = tool.Y - 44 + 27 + Constant.BoxLength * j;
+                        if (x / Constant.BoxLength >= _boxNumOfWidth || x <= 0 || y / Constant.BoxLength >= _boxNumOfHeight || y <= 0)
                         {
                             return true;
                         }
@@ -1087,15 +1087,15 @@ namespace Zalvavo.CollageSquare
                     if (tool.ShapeBoxes[i, j].Enable)
                     {
                         // 現在好hinttool中的box位置
-                        int x = tool.X - 63 + 27 + Art.BoxLength * i;
-                        int y = tool.Y - 44 + 27 + Art.BoxLength * j;
+                        int x = tool.X - 63 + 27 + Constant.BoxLength * i;
+                        int y = tool.Y - 44 + 27 + Constant.BoxLength * j;
                         #region HS
                         if (!isConnectedHS)
                         {
                             // 代表有連接的部分
                             foreach (var item in tool.ShapeBoxes[i, j].ConnectDirect)
                             {
-                                Box box = MoveToDirect(item, x / Art.BoxLength, y / Art.BoxLength);
+                                Box box = MoveToDirect(item, x / Constant.BoxLength, y / Constant.BoxLength);
                                 if (box != null)
                                 {
                                     // With no tools or no core yet, any connect edge that stays on
@@ -1137,7 +1137,7 @@ namespace Zalvavo.CollageSquare
                         {
                             foreach (var item in tool.ShapeBoxes[i, j].AnyBeConnectedDirect)
                             {
-                                Box box = MoveToDirect(item, x / Art.BoxLength, y / Art.BoxLength);
+                                Box box = MoveToDirect(item, x / Constant.BoxLength, y / Constant.BoxLength);
                                 if (box != null && box.Enable)
                                 {
                                     foreach (var item2 in box.ConnectDirect)
@@ -1157,7 +1157,7 @@ namespace Zalvavo.CollageSquare
                         {
                             foreach (var item in tool.ShapeBoxes[i, j].BeConnectedDirect)
                             {
-                                Box box = MoveToDirect(item, x / Art.BoxLength, y / Art.BoxLength);
+                                Box box = MoveToDirect(item, x / Constant.BoxLength, y / Constant.BoxLength);
                                 // A BeConnect edge pointing off the board always fails, even on an
                                 // empty board.
                                 if (box == null)
@@ -1233,8 +1233,8 @@ namespace Zalvavo.CollageSquare
                     // This rounds down without the +27 used elsewhere. It gives the same cell only
                     // while the tool's X and Y sit exactly on the grid, which
                     // DetectAndAddHintToolToBoxes ensures when placing.
-                    int toolX = (item.X - 63) / Art.BoxLength;
-                    int toolY = (item.Y - 44) / Art.BoxLength;
+                    int toolX = (item.X - 63) / Constant.BoxLength;
+                    int toolY = (item.Y - 44) / Constant.BoxLength;
                     item.Enable = false;
                     for (int i = 0; i < item.BoxNumOfWidth; ++i)
                         for (int j = 0; j < item.BoxNumOfHeight; ++j)
@@ -1270,7 +1270,7 @@ namespace Zalvavo.CollageSquare
         /// </summary>
         private bool IsInSideofBoxes(int x, int y)
         {
-            return x < Art.BoxLength * _boxNumOfWidth && x > 0 && y < Art.BoxLength * _boxNumOfHeight && y > 0;
+            return x < Constant.BoxLength * _boxNumOfWidth && x > 0 && y < Constant.BoxLength * _boxNumOfHeight && y > 0;
         }
 
         /// <summary>
@@ -1283,8 +1283,8 @@ namespace Zalvavo.CollageSquare
             {
                 for (int j = 0; j < _hint.BoxNumOfHeight; ++j)
                 {
-                    int x = _hint.X - 63 + 27 + Art.BoxLength * i;
-                    int y = _hint.Y - 44 + 27 + Art.BoxLength * j;
+                    int x = _hint.X - 63 + 27 + Constant.BoxLength * i;
+                    int y = _hint.Y - 44 + 27 + Constant.BoxLength * j;
                     if (!IsInSideofBoxes(x, y))
                     {
                         return false;
@@ -1317,7 +1317,7 @@ namespace Zalvavo.CollageSquare
             foreach (var tool in _toolList)
             {
                 tool.Visited = false;
-                if (tool.Name == CollagingTool.CollagingToolName.Core && core == null)
+                if (tool.Name == AllTools.Core && core == null)
                 {
                     core = tool;
                 }
@@ -1669,8 +1669,8 @@ namespace Zalvavo.CollageSquare
             {
                 for (int j = 0; j < _hint.BoxNumOfHeight; ++j)
                 {
-                    int hintX = (_hint.X - 63 + 27 + Art.BoxLength * i) / Art.BoxLength;
-                    int hintY = (_hint.Y - 44 + 27 + Art.BoxLength * j) / Art.BoxLength;
+                    int hintX = (_hint.X - 63 + 27 + Constant.BoxLength * i) / Constant.BoxLength;
+                    int hintY = (_hint.Y - 44 + 27 + Constant.BoxLength * j) / Constant.BoxLength;
                     if (!this.HintInSideofBoxes())
                     {
                         // 如果沒有在boxes中則不做判斷

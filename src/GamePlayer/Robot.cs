@@ -4,7 +4,6 @@ using Zalvavo.Weapons;
 using Microsoft.Xna.Framework;
 using System;
 using System.Collections.Generic;
-using Zalvavo.EnemyManagement;
 
 namespace Zalvavo.GamePlayer
 {

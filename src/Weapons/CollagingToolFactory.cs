@@ -1,6 +1,5 @@
 using System;
 using Zalvavo.Weapons;
-using Zalvavo.Reforms;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Newtonsoft.Json;

@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum AICommand { Stand, Move, Run, Jump, Attack, Attack2, AttacktiveMove, FlyUp, FlyDown, TurnAround }
+}

@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum AIState { Normal, Idle, Attacktive, Weak }
+}

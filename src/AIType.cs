@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum AIType { Normal, NormalInAir, MeleeInAir, BossAI }
+}

@@ -1,0 +1,9 @@
+namespace Zalvavo
+{
+    public enum AllMaterials
+    {
+        Iron, Barrel, Powder, Fuel,
+        Wheel, CombustionEngine, Rope, Aluminum, MortalBarrel, Sinper, Drill,
+        MissileBarrel
+    }
+}

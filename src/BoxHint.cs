@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum BoxHint { NoHint, HintEnable, HintDisable, HintConnect }
+}

@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum DrawWay { None, CommonPos, AdvancePos, CommonRect, AdvanceRect, Animation, Button }
+}

@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum EnemyType { RedBallEnemy, BeeEnemy, MachineEnemy, BoxEnemy, GasEnemy, SwordEnemy, RedBoss, ChainsawEnemy }
+}

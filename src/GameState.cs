@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum GameState { Progress, Win, Lose }
+}

@@ -1,0 +1,10 @@
+namespace Zalvavo
+{
+    public enum InputTouch
+    {
+        None,
+        Tap,
+        Drag,
+        DragComplete,
+    }
+}

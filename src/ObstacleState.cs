@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum ObstacleState { Normal, Break }
+}

@@ -1,0 +1,9 @@
+namespace Zalvavo
+{
+    public enum ScreenState
+    {
+        TransitionOn,
+        Active,
+        TransitionOff,
+    }
+}

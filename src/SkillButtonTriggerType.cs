@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum SkillButtonTriggerType { Touch, Hold, Instantly, DirectDrag }
+}

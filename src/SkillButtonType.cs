@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum SkillButtonType { None, Jump, ShotBullet, ShotRope, Acceleration }
+}

@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum ToolState { Common, Normal = Common, Active = Common, Passive, Weak, Destroyed, Invincible }
+}

@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum WinAnimation { WinBlackBGRect, WinLogoText, WinTimeText, WinKillText, WinGetMaterials, WinShowValue, WinButton }
+}

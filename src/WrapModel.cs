@@ -1,0 +1,4 @@
+namespace Zalvavo
+{
+    public enum WrapModel { Default, Once = Default, Loop }
+}

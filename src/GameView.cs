@@ -69,16 +69,16 @@ namespace Zalvavo
         public void Initialization()
         {
             _upButton = new CommonButton("Up", Art.GameViewUpButton, Art.ClickButtonSound);
-            _upButton.Position = _position + new Vector2(430, 55);
+            _upButton.Position = _position + new Vector2(340, 50);
             _upButton.EventHandler += Scroll;
             _downButton = new CommonButton("Down", Art.GameViewDownButton, Art.ClickButtonSound);
-            _downButton.Position = _position + new Vector2(430, 135);
+            _downButton.Position = _position + new Vector2(340, 186);
             _downButton.EventHandler += Scroll;
             _cancelButton = new CommonButton("Cancel", Art.GameViewCancelButton, Art.ClickButtonSound);
-            _cancelButton.Position = _position + new Vector2(290, 255);
+            _cancelButton.Position = _position + new Vector2(430, 186);
             _cancelButton.EventHandler += Close;
             _startButton = new CommonButton("Start", Art.GameViewStartButton, Art.ClickButtonSound);
-            _startButton.Position = _position + new Vector2(390, 255);
+            _startButton.Position = _position + new Vector2(430, 118);
             _startButton.EventHandler += Start;
         }
 
@@ -178,7 +178,7 @@ namespace Zalvavo
             for (int i = 0; i < _taskButtons.Count; i++)
             {
                 GameViewTaskButton button = _taskButtons[i];
-                button.Position = _position + new Vector2(30, 55 + (i - _topIndex) * (button.FrameHeight + 10));
+                button.Position = _position + new Vector2(30, 50 + (i - _topIndex) * (button.FrameHeight + 8));
                 button.Color = _maskColor;
             }
             _upButton.Color = _downButton.Color = _cancelButton.Color = _startButton.Color = _maskColor;
@@ -197,9 +197,9 @@ namespace Zalvavo
             spriteBatch.DrawString(Art.GameFont, TaskManager.TaskPatternTitle(_taskPatternIndex), _position + new Vector2(30, 15), _maskColor);
             for (int i = _topIndex; i < Math.Min(_topIndex + VisibleCount, _taskButtons.Count); i++)
                 _taskButtons[i].Draw(spriteBatch);
-            spriteBatch.Draw(Art.GameViewBarHint, _position + new Vector2(30, 200), _maskColor);
+            spriteBatch.Draw(Art.GameViewBarHint, _position + new Vector2(30, 260), _maskColor);
             for (int i = 0; i < _descriptionLines.Count; i++)
-                spriteBatch.DrawString(Art.GameFont, _descriptionLines[i], _position + new Vector2(40, 205 + i * Art.GameFont.LineSpacing), _maskColor);
+                spriteBatch.DrawString(Art.GameFont, _descriptionLines[i], _position + new Vector2(40, 265 + i * Art.GameFont.LineSpacing), _maskColor);
             _upButton.Draw(spriteBatch);
             _downButton.Draw(spriteBatch);
             _cancelButton.Draw(spriteBatch);

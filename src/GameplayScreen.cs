@@ -63,6 +63,9 @@ namespace Zalvavo
                 }
                 return;
             }
+            // The popups reset the robot as this screen starts to leave, so the task stops here.
+            if (IsExiting)
+                return;
             _task.Update(gameTime);
             if (_isEnd)
                 return;
@@ -80,7 +83,7 @@ namespace Zalvavo
 
         public override void Draw(GameTime gameTime)
         {
-            if (_task != null)
+            if (_task != null && !IsExiting)
                 _task.Draw(gameTime, ScreenManager.spriteBatchInterface, ScreenManager.GraphicsDevice);
         }
     }

@@ -51,13 +51,13 @@ namespace Zalvavo
 
             // The buttons sit in the HUD strip that the map leaves to them.
             _storeButton = new CommonButton("Store", Art.StoreButton, Art.ClickButtonSound);
-            _storeButton.Position = new Vector2(260, 395);
+            _storeButton.Position = new Vector2(220, 410);
             _storeButton.EventHandler += EnterStore;
             _setupButton = new CommonButton("Setup", Art.SetupButton, Art.ClickButtonSound);
-            _setupButton.Position = new Vector2(345, 395);
+            _setupButton.Position = new Vector2(340, 410);
             _setupButton.EventHandler += EnterSetup;
             _collagingRobotButton = new CommonButton("CollagingRobot", Art.CollagingRobotButton, Art.ClickButtonSound);
-            _collagingRobotButton.Position = new Vector2(430, 395);
+            _collagingRobotButton.Position = new Vector2(460, 410);
             _collagingRobotButton.EventHandler += EnterCollagingRobot;
 
             // The screen fades in from black and fades out to nothing.

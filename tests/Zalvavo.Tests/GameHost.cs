@@ -1,0 +1,80 @@
+using System;
+using System.IO.IsolatedStorage;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
+using Xunit;
+using Zalvavo;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Zalvavo.Tests
+{
+    /// <summary>
+    /// Runs the real game class (under Xvfb when headless) and feeds it touches as the phone would.
+    /// </summary>
+    public sealed class GameHost : IDisposable
+    {
+        static readonly MethodInfo AddEvent = typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.Static | BindingFlags.NonPublic,
+            null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null);
+        TimeSpan _total;
+        int _touchId = 1;
+
+        public Game1 Game { get; private set; }
+        public ScreenManager Screens { get; private set; }
+
+        public GameHost(bool keepSave = false)
+        {
+            if (!keepSave)
+                DeleteSave();
+            Game = new Game1();
+            Game.RunOneFrame();
+            Screens = Game.Components.OfType<ScreenManager>().Single();
+        }
+
+        public static void DeleteSave()
+        {
+            using (var store = IsolatedStorageFile.GetUserStoreForApplication())
+                if (store.FileExists("Player.json")) store.DeleteFile("Player.json");
+        }
+
+        public T Top<T>() where T : GameScreen
+        {
+            return Screens.GetScreens().OfType<T>().LastOrDefault();
+        }
+
+        /// <summary>Updates and draws the screens as many frames as asked, each frameMs long.</summary>
+        public void Frames(int count, int frameMs = 33)
+        {
+            for (int i = 0; i < count; i++)
+            {
+                var gameTime = new GameTime(_total += TimeSpan.FromMilliseconds(frameMs), TimeSpan.FromMilliseconds(frameMs));
+                Screens.Update(gameTime);
+                Screens.Draw(gameTime);
+            }
+        }
+
+        /// <summary>Runs frames until the condition holds; fails after the limit.</summary>
+        public void Until(Func<bool> condition, int limit = 300, int frameMs = 33)
+        {
+            for (int i = 0; i < limit && !condition(); i++)
+                Frames(1, frameMs);
+            Assert.True(condition(), "the game did not get there in " + limit + " frames");
+        }
+
+        public void Tap(float x, float y)
+        {
+            var at = new Vector2(x, y);
+            AddEvent.Invoke(null, new object[] { _touchId, TouchLocationState.Pressed, at });
+            Frames(1);
+            AddEvent.Invoke(null, new object[] { _touchId++, TouchLocationState.Released, at });
+            Frames(1);
+        }
+
+        public void Dispose()
+        {
+            Game.Dispose();
+        }
+    }
+}

@@ -55,8 +55,8 @@ namespace Zalvavo
             Vector2 center = new Vector2(400, 240);
             spriteBatch.Begin();
             spriteBatch.Draw(Art.LoseBackground, new Rectangle(0, 0, 800, 480), Color.White);
-            spriteBatch.Draw(Art.LoseFrame, center, null, Color.White, 0, new Vector2(Art.LoseFrame.Width, Art.LoseFrame.Height) / 2, 1, SpriteEffects.None, 0);
-            spriteBatch.Draw(Art.LoseLogo, center - new Vector2(0, Art.LoseFrame.Height / 4), null, Color.White, 0, new Vector2(Art.LoseLogo.Width, Art.LoseLogo.Height) / 2, 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(Art.LoseFrame, center, null, Color.White, 0, Art.LoseFrame.Central(), 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(Art.LoseLogo, center - new Vector2(0, Art.LoseFrame.Height / 4), null, Color.White, 0, Art.LoseLogo.Central(), 1, SpriteEffects.None, 0);
             _resetButton.Draw(spriteBatch);
             _nextTaskButton.Draw(spriteBatch);
             spriteBatch.End();

@@ -72,9 +72,12 @@ namespace Zalvavo.Tests
             Frames(1);
         }
 
+        /// <summary>
+        /// The game is not disposed: MonoGame shuts its sound down with the first disposed game,
+        /// and the next game in the same process could then load no sound.
+        /// </summary>
         public void Dispose()
         {
-            Game.Dispose();
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Zalvavo.Tests
         readonly ExplosionManager _explosions;
         readonly BulletManager _bullets;
 
-        public PhysicsTests(BattleArt art)
+        public PhysicsTests()
         {
             _explosions = new ExplosionManager(null, _world);
             _bullets = new BulletManager(_explosions, _world);

@@ -65,10 +65,20 @@ namespace Zalvavo.Tests
 
         public void Tap(float x, float y)
         {
-            var at = new Vector2(x, y);
-            AddEvent.Invoke(null, new object[] { _touchId, TouchLocationState.Pressed, at });
+            HoldTouch(x, y);
             Frames(1);
-            AddEvent.Invoke(null, new object[] { _touchId++, TouchLocationState.Released, at });
+            ReleaseTouch(x, y);
+        }
+
+        /// <summary>The finger stays down, frame after frame, until ReleaseTouch.</summary>
+        public void HoldTouch(float x, float y)
+        {
+            AddEvent.Invoke(null, new object[] { _touchId, TouchLocationState.Pressed, new Vector2(x, y) });
+        }
+
+        public void ReleaseTouch(float x, float y)
+        {
+            AddEvent.Invoke(null, new object[] { _touchId++, TouchLocationState.Released, new Vector2(x, y) });
             Frames(1);
         }
 

@@ -1738,6 +1738,7 @@ namespace Zalvavo.CollageSquare
             spriteBatch.End();
 
             spriteBatch.Begin(SpriteSortMode.Texture, BlendState.Additive);
+            _buffLightManager.Draw(spriteBatch);
             spriteBatch.End();
 
 
@@ -1746,6 +1747,7 @@ namespace Zalvavo.CollageSquare
         public void Update(GameTime gameTime)
         {
             EnergyBar.Update(gameTime);
+            _buffLightManager.Update(gameTime);
 
             for (int i = 0; i < _boxNumOfWidth; i++)
             {

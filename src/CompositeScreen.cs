@@ -102,7 +102,7 @@ namespace Zalvavo
 
         public CompositeScreen()
         {
-            EnabledGestures = GestureType.Tap | GestureType.DoubleTap | GestureType.HorizontalDrag;
+            EnabledGestures = GestureType.Tap | GestureType.DoubleTap | GestureType.FreeDrag | GestureType.DragComplete;
             _factory = new CollagingToolFactory();
             //合成面板上位置的预处理
             for (int i = 0; i < 30; i++)

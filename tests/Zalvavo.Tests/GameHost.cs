@@ -3,6 +3,7 @@ using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 using Zalvavo;
@@ -70,6 +71,20 @@ namespace Zalvavo.Tests
             ReleaseTouch(x, y);
         }
 
+        /// <summary>A finger pressed at one point, moved to another in steps and lifted there.</summary>
+        public void Drag(Vector2 from, Vector2 to)
+        {
+            AddEvent.Invoke(null, new object[] { _touchId, TouchLocationState.Pressed, from });
+            for (int i = 1; i <= 10; i++)
+            {
+                Frames(1);
+                AddEvent.Invoke(null, new object[] { _touchId, TouchLocationState.Moved, Vector2.Lerp(from, to, i / 10f) });
+            }
+            Frames(1);
+            ReleaseTouch(to.X, to.Y);
+            Frames(1);
+        }
+
         /// <summary>The finger stays down, frame after frame, until ReleaseTouch.</summary>
         public void HoldTouch(float x, float y)
         {
@@ -83,11 +98,14 @@ namespace Zalvavo.Tests
         }
 
         /// <summary>
-        /// The game is not disposed: MonoGame shuts its sound down with the first disposed game,
-        /// and the next game in the same process could then load no sound.
+        /// MonoGame shuts its sound down with a disposed game and brings it up only once a process,
+        /// so it is brought up again for the next game.
         /// </summary>
         public void Dispose()
         {
+            Game.Dispose();
+            typeof(SoundEffect).Assembly.GetType("Microsoft.Xna.Framework.Audio.OpenALSoundController")
+                .GetMethod("EnsureInitialized", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(null, null);
         }
     }
 }

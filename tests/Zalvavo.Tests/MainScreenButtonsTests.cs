@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
 using Xunit;
 using Zalvavo.CollageSquare;
@@ -15,10 +14,6 @@ namespace Zalvavo.Tests
     /// <summary>The robot, compose and setup screens behind the main screen's buttons.</summary>
     public class MainScreenButtonsTests
     {
-        static readonly MethodInfo AddEvent = typeof(TouchPanel).GetMethod("AddEvent", BindingFlags.Static | BindingFlags.NonPublic,
-            null, new[] { typeof(int), typeof(TouchLocationState), typeof(Vector2) }, null);
-        static int _touchId = 1000;
-
         static readonly Vector2 RobotButton = new Vector2(500, 430), StoreButton = new Vector2(260, 430), SetupButton = new Vector2(390, 430);
         static readonly Vector2 ToolTab1 = new Vector2(758, 140), PickerSlot0 = new Vector2(499, 87), Core = new Vector2(198, 233);
         static readonly Vector2 RightOfCore = new Vector2(300, 258), OkButton = new Vector2(720, 400), ComposeButton = new Vector2(200, 275);
@@ -26,19 +21,6 @@ namespace Zalvavo.Tests
         static void Tap(GameHost host, Vector2 at)
         {
             host.Tap(at.X, at.Y);
-        }
-
-        /// <summary>A finger pressed at one point, moved to another in steps and lifted there.</summary>
-        static void Drag(GameHost host, Vector2 from, Vector2 to)
-        {
-            _touchId++;
-            for (int i = 0; i <= 11; i++)
-            {
-                TouchLocationState state = i == 0 ? TouchLocationState.Pressed : i == 11 ? TouchLocationState.Released : TouchLocationState.Moved;
-                AddEvent.Invoke(null, new object[] { _touchId, state, Vector2.Lerp(from, to, Math.Min(i, 10) / 10f) });
-                host.Frames(1);
-            }
-            host.Frames(1);
         }
 
         static T Field<T>(object o, string name)
@@ -84,7 +66,7 @@ namespace Zalvavo.Tests
                 var screen = Open<RobotStateScreen>(host, RobotButton);
                 Square grid = Grid(screen);
                 Tap(host, ToolTab1);
-                Drag(host, PickerSlot0, RightOfCore);
+                host.Drag(PickerSlot0, RightOfCore);
                 CollagingTool barrel = grid.ToolList.Single(t => t.Name == AllTools.MonoBarrel);
                 Assert.Equal(new Point(225, 206), new Point(barrel.X, barrel.Y));
                 Assert.Equal(1, Field<List<List<int>>>(screen, "_numberOfTools")[1][0]);
@@ -118,13 +100,13 @@ namespace Zalvavo.Tests
             {
                 var screen = Open<RobotStateScreen>(host, RobotButton);
                 Tap(host, ToolTab1);
-                Drag(host, PickerSlot0, new Vector2(440, 258));
+                host.Drag(PickerSlot0, new Vector2(440, 258));
                 Square grid = Grid(screen);
                 Assert.DoesNotContain(grid.ToolList, t => t.Name == AllTools.MonoBarrel);
                 Assert.False(grid.IsToolInHand());
                 Assert.Equal(0, Field<List<List<int>>>(screen, "_numberOfTools")[1][0]);
 
-                Drag(host, PickerSlot0, RightOfCore);
+                host.Drag(PickerSlot0, RightOfCore);
                 Assert.Equal(3, grid.ToolList.Count);
                 Tap(host, new Vector2(720, 330));
                 grid = Grid(screen);
@@ -141,7 +123,7 @@ namespace Zalvavo.Tests
                 var screen = Open<CompositeScreen>(host, StoreButton);
                 for (int i = 0; i < 10 && Field<CollagingTool>(screen, "_tool").Name != AllTools.MonoBarrel; i++)
                 {
-                    Drag(host, new Vector2(390, 160), new Vector2(170, 160));
+                    host.Drag(new Vector2(390, 160), new Vector2(170, 160));
                     host.Frames(40);
                 }
                 Assert.Equal(AllTools.MonoBarrel, Field<CollagingTool>(screen, "_tool").Name);
@@ -210,7 +192,7 @@ namespace Zalvavo.Tests
                 Assert.Equal(4, HintManager.Hints.Count);
                 Tap(host, ToolTab1);
                 host.Until(() => HintManager.Hints[0].IsDead);
-                Drag(host, PickerSlot0, RightOfCore);
+                host.Drag(PickerSlot0, RightOfCore);
                 host.Until(() => HintManager.Hints[1].IsDead);
                 for (int i = 0; i < 3; i++)
                     Tap(host, Core);

@@ -1,11 +1,10 @@
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Zalvavo
 {
     /// <summary>
     /// The game: an 800x480 landscape screen run at the phone's 30 frames a second, with the
-    /// screens kept by the ScreenManager. On a desktop the mouse stands for the finger.
+    /// screens kept by the ScreenManager. On a desktop InputState makes the finger from the mouse.
     /// </summary>
     public class Game1 : Game
     {
@@ -21,8 +20,6 @@ namespace Zalvavo
             Content.RootDirectory = "Content";
             TargetElapsedTime = Constant.TargetElapsedGameTime;
             IsMouseVisible = true;
-            TouchPanel.EnableMouseTouchPoint = true;
-            TouchPanel.EnableMouseGestures = true;
 
             screenManager = new ScreenManager(this);
             Components.Add(screenManager);

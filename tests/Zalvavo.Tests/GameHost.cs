@@ -45,6 +45,24 @@ namespace Zalvavo.Tests
             return Screens.GetScreens().OfType<T>().LastOrDefault();
         }
 
+        /// <summary>The screen is on top, fully come on.</summary>
+        public bool Active<T>() where T : GameScreen
+        {
+            T screen = Top<T>();
+            return screen != null && screen.ScreenState == ScreenState.Active && Screens.GetScreens().Last() == screen;
+        }
+
+        /// <summary>Lets the welcome screen load the player and the art, then goes to the main screen.</summary>
+        internal MainScreen ToMainScreen(Action<Zalvavo.GamePlayer.Player> setup = null)
+        {
+            Frames(20);
+            if (setup != null)
+                setup(Screens.Player);
+            LoadingScreen.Load(Screens, false, null, false, new MainScreen());
+            Until(() => Active<MainScreen>());
+            return Top<MainScreen>();
+        }
+
         /// <summary>Updates and draws the screens as many frames as asked, each frameMs long.</summary>
         public void Frames(int count, int frameMs = 33)
         {

@@ -17,22 +17,12 @@ namespace Zalvavo.Tests
             return screen == null ? null : (Task)TaskField.GetValue(screen);
         }
 
-        /// <summary>A loaded player on the main screen.</summary>
-        static MainScreen OnMainScreen(GameHost host)
-        {
-            host.Frames(20);
-            var main = new MainScreen();
-            LoadingScreen.Load(host.Screens, false, null, false, main);
-            host.Until(() => host.Top<MainScreen>() != null);
-            return main;
-        }
-
         [Fact]
         public void EveryLevelFileLoadsAndBuildsItsTask()
         {
             using (var host = new GameHost())
             {
-                MainScreen main = OnMainScreen(host);
+                MainScreen main = host.ToMainScreen();
                 for (int level = 1; level <= 10; level++)
                 {
                     if (level == 1)
@@ -57,7 +47,7 @@ namespace Zalvavo.Tests
         {
             using (var host = new GameHost())
             {
-                OnMainScreen(host).EnterTask(1);
+                host.ToMainScreen().EnterTask(1);
                 host.Until(() => TaskOf(host) != null);
                 host.HoldTouch(170, 393);
                 host.Until(() => TaskOf(host).GetGameState() == GameState.Win, 900);
@@ -73,7 +63,7 @@ namespace Zalvavo.Tests
         {
             using (var host = new GameHost())
             {
-                MainScreen main = OnMainScreen(host);
+                MainScreen main = host.ToMainScreen();
                 Player player = host.Screens.Player;
                 player.DeserializeState(new PlayerAllInformation
                 {
@@ -98,7 +88,7 @@ namespace Zalvavo.Tests
         {
             using (var host = new GameHost())
             {
-                MainScreen main = OnMainScreen(host);
+                MainScreen main = host.ToMainScreen();
                 host.Screens.Player.SelectRobotIndex = 1;
                 main.EnterTask(1);
                 host.Frames(10);

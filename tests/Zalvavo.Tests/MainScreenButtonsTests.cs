@@ -28,28 +28,17 @@ namespace Zalvavo.Tests
             return (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
-        static bool Active<T>(GameHost host) where T : GameScreen
-        {
-            T screen = host.Top<T>();
-            return screen != null && screen.ScreenState == ScreenState.Active && host.Screens.GetScreens().Last() == screen;
-        }
-
-        /// <summary>Lets the welcome screen load the player and the art, then goes to the main screen.</summary>
         static GameHost AtMainScreen(bool keepSave = false, Action<Player> setup = null)
         {
             var host = new GameHost(keepSave);
-            host.Frames(20);
-            if (setup != null)
-                setup(host.Screens.Player);
-            LoadingScreen.Load(host.Screens, false, null, false, new MainScreen());
-            host.Until(() => Active<MainScreen>(host));
+            host.ToMainScreen(setup);
             return host;
         }
 
         static T Open<T>(GameHost host, Vector2 button) where T : GameScreen
         {
             Tap(host, button);
-            host.Until(() => Active<T>(host));
+            host.Until(() => host.Active<T>());
             return host.Top<T>();
         }
 
@@ -81,7 +70,7 @@ namespace Zalvavo.Tests
                 Assert.Equal(60, grid.NowEnergy);
 
                 Tap(host, OkButton);
-                host.Until(() => Active<MainScreen>(host));
+                host.Until(() => host.Active<MainScreen>());
             }
             using (var host = AtMainScreen(keepSave: true))
             {
@@ -163,7 +152,7 @@ namespace Zalvavo.Tests
 
                 Tap(host, new Vector2(580, 310));
                 host.Until(() => host.Top<SetupScreen>() == null);
-                Assert.True(Active<MainScreen>(host));
+                Assert.True(host.Active<MainScreen>());
             }
         }
 
@@ -185,7 +174,7 @@ namespace Zalvavo.Tests
                 host.Frames(90);
                 Assert.Equal(1, player.GetNumberOfTool(1, 0));
                 Tap(host, new Vector2(720, 330));
-                host.Until(() => Active<MainScreen>(host));
+                host.Until(() => host.Active<MainScreen>());
                 Assert.Equal(2, player.GuideStep);
 
                 Open<RobotStateScreen>(host, RobotButton);
@@ -198,7 +187,7 @@ namespace Zalvavo.Tests
                     Tap(host, Core);
                 host.Until(() => HintManager.Hints[2].IsDead);
                 Tap(host, OkButton);
-                host.Until(() => Active<MainScreen>(host));
+                host.Until(() => host.Active<MainScreen>());
                 Assert.Equal(3, player.GuideStep);
             }
         }

@@ -81,6 +81,22 @@ namespace Zalvavo
             UpdateInputTouch();
             if (isMouse)
                 MouseAsGestures();
+            MouseWheelAsPinch();
+        }
+
+        /// <summary>
+        /// A turn of the wheel is a pinch of two fingers about the pointer: up spreads them, down
+        /// closes them, by a tenth of their distance a notch.
+        /// </summary>
+        void MouseWheelAsPinch()
+        {
+            int notches = (_currentMouseState.ScrollWheelValue - _lastMouseState.ScrollWheelValue) / 120;
+            if (notches == 0 || (TouchPanel.EnabledGestures & GestureType.Pinch) == 0)
+                return;
+            Vector2 pointer = new Vector2(_currentMouseState.X, _currentMouseState.Y);
+            Vector2 half = new Vector2(50, 0);
+            Vector2 spread = half * MathHelper.Clamp(notches * 0.1f, -0.9f, 0.9f);
+            _gestures.Add(new GestureSample(GestureType.Pinch, TimeSpan.Zero, pointer - half, pointer + half, -spread, spread));
         }
 
         /// <summary>

@@ -84,6 +84,26 @@ namespace Zalvavo.Tests
         }
 
         [Fact]
+        public void BubbleOneOpensTheLevelListWhereOnlyTheUnlockedLevelStarts()
+        {
+            using (var host = new GameHost())
+            {
+                MainScreen main = host.ToMainScreen();
+                object map = typeof(MainScreen).GetField("_map", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+                GameView view = (GameView)typeof(MainScreenMap).GetField("_gameView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map);
+                host.Tap(130, 200); // the bubble "1"
+                host.Frames(2);
+                Assert.True(view.IsViewing);
+                host.Tap(320, 223); // the locked Lab-2
+                host.Frames(2);
+                Assert.Equal(1, view.SelectedIndex);
+                host.Tap(631, 223); // Start
+                host.Until(() => TaskOf(host) != null);
+                Assert.Equal(1, TaskManager.SelectedTaskIndex);
+            }
+        }
+
+        [Fact]
         public void EmptyRobotSlotIsRefusedAtStart()
         {
             using (var host = new GameHost())

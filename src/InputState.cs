@@ -91,12 +91,12 @@ namespace Zalvavo
         void MouseWheelAsPinch()
         {
             int notches = (_currentMouseState.ScrollWheelValue - _lastMouseState.ScrollWheelValue) / 120;
-            if (notches == 0 || (TouchPanel.EnabledGestures & GestureType.Pinch) == 0)
+            if (notches == 0)
                 return;
             Vector2 pointer = new Vector2(_currentMouseState.X, _currentMouseState.Y);
             Vector2 half = new Vector2(50, 0);
             Vector2 spread = half * MathHelper.Clamp(notches * 0.1f, -0.9f, 0.9f);
-            _gestures.Add(new GestureSample(GestureType.Pinch, TimeSpan.Zero, pointer - half, pointer + half, -spread, spread));
+            AddGesture(GestureType.Pinch, pointer - half, -spread, pointer + half, spread);
         }
 
         /// <summary>
@@ -180,10 +180,10 @@ namespace Zalvavo
             }
         }
 
-        void AddGesture(GestureType gestureType, Vector2 position, Vector2 delta)
+        void AddGesture(GestureType gestureType, Vector2 position, Vector2 delta, Vector2 position2 = default(Vector2), Vector2 delta2 = default(Vector2))
         {
             if ((TouchPanel.EnabledGestures & gestureType) != 0)
-                _gestures.Add(new GestureSample(gestureType, TimeSpan.Zero, position, Vector2.Zero, delta, Vector2.Zero));
+                _gestures.Add(new GestureSample(gestureType, TimeSpan.Zero, position, position2, delta, delta2));
         }
 
         public bool IsNewButtonPress(Buttons button, PlayerIndex? controllingPlayer, out PlayerIndex playerIndex)

@@ -291,12 +291,12 @@ namespace Zalvavo
         /// <returns></returns>
         private float HitRay(Fixture fixture, Vector2 point, Vector2 normal, float fraction)
         {
-            // Fixtures in Cat1 or Cat7 are treated as passable. Returning 0 ends the cast at the
-            // first fixture reported, so only that fixture decides the result.
+            // Fixtures in Cat1 or Cat7 are treated as passable. Returning -1 skips them and the cast
+            // goes on; returning 0 ends the cast at the first solid fixture reported.
             if (fixture.CollisionCategories == Category.Cat1||fixture.CollisionCategories==Category.Cat7)
             {
                 this.hited = false;
-                return 0;
+                return -1;
             }
             else
             {

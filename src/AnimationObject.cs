@@ -370,10 +370,10 @@ namespace Zalvavo
                 {
                     _frameIndex -= 1;
                     // Reverse play treats reaching index 0 as the end. With looping, index 0 is
-                    // never shown, because it wraps straight to the last frame.
+                    // shown once before it wraps to the last frame.
                     if (_frameIndex <= 0)
                     {
-                        if (_isLoop) _frameIndex = _endFrameIndex - 1;
+                        if (_isLoop) { if (_frameIndex < 0) _frameIndex = _endFrameIndex - 1; }
                         else
                         {
                             _frameIndex = 0;

@@ -198,8 +198,8 @@ namespace Zalvavo
                     _clips.Clear();
                     break;
                 case PlayMode.StopOne:
-                    // Dequeue on an empty queue throws ArgumentOutOfRangeException.
-                    Dequeue();
+                    // Dequeue on an empty queue would throw, so it only runs when a clip is queued.
+                    if (_clips.Count > 0) Dequeue();
                     RemoveCrossFadeClip();
                     break;
             }

@@ -481,7 +481,7 @@ namespace Zalvavo
 
             // The array length comes from MaterialListNumber.
             CS_MaterialListIcon = new Texture2D[MaterialInformation.MaterialListNumber];
-            for (int i = 0; i < ToolInformation.ToolListNumber; i++)
+            for (int i = 0; i < MaterialInformation.MaterialListNumber; i++)
             {
                 // Material list icons are numbered from 0, like the tool list icons.
                 CS_MaterialListIcon[i] = content.Load<Texture2D>("CompositeScreen/MaterialListIcon" + i.ToString());

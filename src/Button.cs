@@ -77,18 +77,25 @@ namespace Zalvavo
                         if (t.State == TouchLocationState.Released)
                         {
                             _flatSize = Vector2.Zero;
+                            _press = false;
                             if (Press != null)
                                 Press(this, EventArgs.Empty);
                         }
                         if (t.State == TouchLocationState.Pressed)
+                        {
                             _flatSize = _pressFlatSize;
+                            _press = true;
+                        }
                     }
                     else
                     {
                         // A release elsewhere still clears the enlarged look, so the button does
                         // not stay grown.
                         if (t.State == TouchLocationState.Released)
+                        {
                             _flatSize = Vector2.Zero;
+                            _press = false;
+                        }
                     }
 
                 }

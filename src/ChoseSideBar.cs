@@ -362,6 +362,10 @@ namespace Zalvavo
 						_moveOriginPosition = _menuSmallPosition[_moveIndex];
 						_magzenedOffset = 1;
 						_nowSelectedIndex = _moveIndex;
+						if (_isGradiant)
+						{
+							ChangeGradiantSmallMenuColor();
+						}
 						_workSecondStep = true;
 						_workFirstStep = false;
 					}

@@ -222,19 +222,19 @@ namespace Zalvavo
         {
             _animation.Update(gameTime);
             //endFrame以降はどうこう
-            if (_animation.FrameIndex > _endFrame || _animation.End)
+            if ((!_animation.IsReverse && _animation.FrameIndex > _endFrame) || (_animation.IsReverse && _animation.FrameIndex < _beginFrame) || _animation.End)
             {
                 switch (_wrapModel)
                 {
                     case WrapModel.Default:
                         _end = true;
-                        _animation.FrameIndex = _endFrame;
+                        _animation.FrameIndex = _animation.IsReverse ? _beginFrame : _endFrame;
                         break;
                     case WrapModel.Loop:
                         // Start clears End only when End was set, so the index is forced back to
-                        // BeginFrame after it.
+                        // the start of the range for the play direction after it.
                         Start();
-                        _animation.FrameIndex = _beginFrame;
+                        _animation.FrameIndex = _animation.IsReverse ? _endFrame - 1 : _beginFrame;
                         break;
                 }
             }

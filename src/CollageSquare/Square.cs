@@ -467,6 +467,7 @@ namespace Zalvavo.CollageSquare
         /// </summary>
         public void AddFloatingToolToTool()
         {
+            CollagingTool heldHint = this._hint;
             int length = this._floatingToolList.Count;
             for (int i = length - 1; i >= 0; i--)
             {
@@ -481,6 +482,7 @@ namespace Zalvavo.CollageSquare
                 }
                 this._hint = null;
             }
+            this._hint = heldHint;
         }
 
         /// <summary>
@@ -931,9 +933,9 @@ namespace Zalvavo.CollageSquare
         /// <summary>
         /// Placement rules. Normal and PartialBrute place without IsToolCanPutInBox passing;
         /// FullBrute needs it to pass. A shape with any cell off the board is always rejected.
-        /// Under Normal, overlapping an existing tool sends the hint to the floating list instead
-        /// of placing it. Under PartialBrute, the overlapped tools are removed and the hint takes
-        /// their place.
+        /// Under Normal or FullBrute, overlapping an existing tool sends the hint to the floating
+        /// list instead of placing it. Under PartialBrute, the overlapped tools are removed and
+        /// the hint takes their place.
         /// </summary>
         public bool DetectAndAddHintToolToBoxes(PutIn putin, bool floating)
         {
@@ -953,7 +955,7 @@ namespace Zalvavo.CollageSquare
                 // HaveToolInTool is asked to remove overlapped tools for Normal and PartialBrute
                 // alike, so a Normal placement that overlaps also removes those tools before the
                 // hint is sent to the floating list.
-                if (HaveToolInTool(_hint, putin == PutIn.Normal || putin == PutIn.PartialBrute) && putin == PutIn.Normal)
+                if (HaveToolInTool(_hint, putin == PutIn.Normal || putin == PutIn.PartialBrute) && putin != PutIn.PartialBrute)
                 {
                     if (!floating)
                     {
@@ -1256,7 +1258,7 @@ namespace Zalvavo.CollageSquare
             {
                 // The bar is moved by the difference from its current percent, so it animates to
                 // nowEnergy / maxEnergy rather than jumping there.
-                this.EnergyBar.AnimateAddPercent(((float)this._nowEnergy / (float)this._maxEnergy) - EnergyBar.Percent);
+                this.EnergyBar.AnimateAddPercent((this._maxEnergy == 0 ? 0f : ((float)this._nowEnergy / (float)this._maxEnergy)) - EnergyBar.Percent);
             }
         }
 

@@ -90,9 +90,9 @@ namespace Zalvavo
         {
             _hitPlayer = false;
             _hitObstacle = false;
-            // _limitDegree holds degrees but Math.Sin takes radians, so the half height comes from
-            // that value read as radians.
-            var width = (float)Math.Abs(_radius * Math.Sin(_limitDegree));
+            // _limitDegree holds degrees but Math.Sin takes radians, so it is converted before
+            // computing the half height.
+            var width = (float)Math.Abs(_radius * Math.Sin(MathHelper.ToRadians(_limitDegree)));
             AABB aabb;
             // Facing left, the box extends _radius to the left of the mirrored offset; otherwise
             // to the right, each with 2*width total height.

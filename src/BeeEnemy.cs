@@ -81,7 +81,7 @@ namespace Zalvavo
             (this._attack as EnemyBehaviors.Shot).ShotFrameIndex.Add(0);
             (this._attack as EnemyBehaviors.Shot).ShotFrameIndex.Add(1);
             (this._attack as EnemyBehaviors.Shot).ShotFrameIndex.Add(2);
-            // The constructor sets FlyIndex2 to BeginFrame (0 here), so impulses fire on clip
+            // The constructor sets FlyIndex2 to 0, the clip's first frame, so impulses fire on clip
             // frames 0 and 1 of each loop.
             this._fly.FlyIndex = 1;
             // Starts on the Stand clip at the body position in pixels, so the body must already

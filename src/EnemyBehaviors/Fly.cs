@@ -38,8 +38,8 @@ namespace Zalvavo.EnemyBehaviors
             : base(animator, clip,  force, maxSpeed,injure, body)
         {
             // The indices are offsets from BeginFrame; both default to 0, the first frame.
-            _flyIndex = clip.BeginFrame;
-            _flyIndex2 = clip.BeginFrame;
+            _flyIndex = 0;
+            _flyIndex2 = 0;
         }
 
         #endregion

@@ -34,8 +34,8 @@ namespace Zalvavo.EnemyBehaviors
 
         public int InAirFrameIndex
         {
-            get { return _fallFrameIndex; }
-            set { _fallFrameIndex = value; }
+            get { return _inAirFrameIndex; }
+            set { _inAirFrameIndex = value; }
         }
 
         public int FallFrameIndex

@@ -26,10 +26,10 @@ namespace Zalvavo.EnemyBehaviors
         }
 
         /// <summary>
-        /// Stored as MathHelper.ToDegrees(90f), so the default is about 5156.6 rather than 90;
+        /// Stored as MathHelper.ToRadians(90f), so the default is a quarter turn;
         /// Update scales whatever value is here by clip progress.
         /// </summary>
-        private float _moveRadius = MathHelper.ToDegrees(90f);
+        private float _moveRadius = MathHelper.ToRadians(90f);
 
         public float MoveRadius
         {

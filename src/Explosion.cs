@@ -361,6 +361,7 @@ namespace Zalvavo
         private int _frameToDamage;
         private float _radius;
         private World _world;
+        private bool _hasDamaged;
         public SplashExplosion(Vector2 position, Texture2D texture, float frameTime, Vector2 scale,
                                 int frameRectX, int frameRectY, Vector2 offset, float damage, int frameToDamage
                                 , float radius, World world, SoundEffect sound)
@@ -413,9 +414,12 @@ namespace Zalvavo
         {
             base.Update(gametime);
             // Damage is tied to one animation frame so the hit lines up with the visible blast; it
-            // fires on each Update that sees that frame.
-            if (_animationObject.FrameIndex == this._frameToDamage)
+            // fires once, on the first Update that sees that frame.
+            if (!_hasDamaged && _animationObject.FrameIndex == this._frameToDamage)
+            {
+                _hasDamaged = true;
                 this.SplashDamage();
+            }
         }
 
         public override void Draw(spriteBatchInterface sprite)

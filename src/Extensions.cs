@@ -246,9 +246,8 @@ namespace Zalvavo
         }
 
         /// <summary>
-        /// The unscaled rectangle is placed at position minus origin before
-        /// CalculateBoundingRectangle subtracts origin and adds position again. The result
-        /// therefore depends on both values twice.
+        /// The unscaled rectangle is placed at zero before CalculateBoundingRectangle subtracts
+        /// origin and adds position. The result therefore depends on each value once.
         /// </summary>
         public static Rectangle HitBound(this Texture2D texture, Vector2 origin, Vector2 position, float scale, float angle)
         {
@@ -256,8 +255,8 @@ namespace Zalvavo
             int height = texture.Height;
 
             //get agency rectangle
-            int minusWidth = (int)(position.X - origin.X);
-            int minusHeight = (int)(position.Y - origin.Y);
+            int minusWidth = 0;
+            int minusHeight = 0;
             Rectangle boundRect = new Rectangle(minusWidth, minusHeight, width, height);
 
             boundRect = boundRect.CalculateBoundingRectangle(origin, position, scale, angle);

@@ -68,6 +68,7 @@ namespace Zalvavo.GamePlayer
         private float _attackedBlinkTime = 0f;
         private bool _beAttacked = false;
         private bool _lostCore = false;
+        private bool _lostCoreHandled = false;
         private bool _isMassInitializing = false;
         private bool _isResetMassCenter = true;
         private Hud _hud;
@@ -459,6 +460,7 @@ namespace Zalvavo.GamePlayer
             // Create calls this first, so a robot can be rebuilt in place. The square and the
             // factory are kept.
             _lostCore = false;
+            _lostCoreHandled = false;
             _bulletManager = null;
             _core = null;
             _energyBar = null;
@@ -543,8 +545,9 @@ namespace Zalvavo.GamePlayer
                 _core.Update(gameTime);
                 // _lostCore is set further down in this method, so the loss is handled on the
                 // Update after the core is destroyed.
-                if (_lostCore)
+                if (_lostCore && !_lostCoreHandled)
                 {
+                    _lostCoreHandled = true;
                     RemoveToolFromInput(_core);
                     _losingAndZoom = true;
                     _core.Dispose();

@@ -168,7 +168,7 @@ namespace Zalvavo
         #region Miscallaneous
         public void Dispose()
         {
-            Dispose();
+            UnloadContent();
         }
         #endregion
         /// <summary>

@@ -708,7 +708,10 @@ namespace Zalvavo
             }
 
             // When every character is revealed, the loop ends without setting currentStr.
-            spriteBatch.DrawString(_font, currentStr.Substring(0, this._fontIndex - index), pos, color, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
+            if (currentStr != null)
+            {
+                spriteBatch.DrawString(_font, currentStr.Substring(0, this._fontIndex - index), pos, color, 0.0f, Vector2.Zero, 1f, SpriteEffects.None, 0f);
+            }
 
             spriteBatch.Draw(_brainT2D, _brainRect, color);
         }

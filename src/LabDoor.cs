@@ -19,12 +19,13 @@ using FarseerPhysics.DebugView;
 namespace Zalvavo
 {
     /// <summary>
-    /// Door that plays its opening frames once when triggered, then keeps firing its own triggers.
+    /// Door that plays its opening frames once when triggered, then fires its own triggers once.
     /// </summary>
     public class LabDoor : BackgroundObstacle
     {
 
         public override event TriggerEvent Trigger;
+        private bool _triggerFired;
         public LabDoor(Directs direct) : base(direct)
         {
 
@@ -44,15 +45,17 @@ namespace Zalvavo
         }
         public override void OnTrigger()
         {
+            _triggerFired = false;
             _animation.Start();
         }
         public override void Update(GameTime gameTime)
         {
             base.Update(gameTime);
-            // End stays true after the last frame, so linked obstacles are triggered on every
-            // frame from then on.
-            if (_animation.End && Trigger != null)
+            // End stays true after the last frame, so linked obstacles are triggered only once
+            // per opening.
+            if (_animation.End && Trigger != null && !_triggerFired)
             {
+                _triggerFired = true;
                 Trigger();
             }
         }

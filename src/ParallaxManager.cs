@@ -250,7 +250,7 @@ namespace Zalvavo
                             // Perpendicular distance of the body centre from the edge line: the
                             // cross product divided by the edge length.
                             float t = (float)System.Math.Abs(a1.CrossProduct(edge1.Vertex2 - edge1.Vertex1) / (edge1.Vertex2 - edge1.Vertex1).Length());
-                            if (t <= 0.15f)
+                            if (t <= 0.15f && t > 0.05f)
                             {
                                 body1.ApplyLinearImpulse(-normal * 6);
                             }

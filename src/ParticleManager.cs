@@ -47,6 +47,7 @@ namespace Zalvavo
                     freeParticles++;
                 }
             }
+            _particleList.Count -= freeParticles;
         }
         public virtual void Draw(GameTime gameTime, spriteBatchInterface spriteBatch, GraphicsDevice graphicsDevice, Camera camera)
         {

@@ -76,7 +76,7 @@ namespace Zalvavo
         /// <summary>
         /// 按钮闪烁总次数
         /// </summary>
-        public int FlashTime { get => _flashTime; set => _flashTime = value; }
+        public int FlashTime { get => _flashTime; set { _flashTime = value; _flashTimeTotal = value; } }
 
         public bool IsPress { get => _isPress; set => _isPress = value; }
 
@@ -114,6 +114,11 @@ namespace Zalvavo
         /// it started on.
         /// </summary>
         private int _flashTime = 2;
+
+        /// <summary>
+        /// Toggle count a sequence starts with, used to start again when triggerOnce is false.
+        /// </summary>
+        private int _flashTimeTotal = 2;
 
         private bool _triggerOnceLock = false;
 
@@ -218,9 +223,16 @@ namespace Zalvavo
                         if(this._triggerOnce)
                         this._triggerOnceLock=true;
                     }
+                    if (!this._triggerOnce)
+                    {
+                        this._flashTime = this._flashTimeTotal;
+                        this._isPress = false;
+                    }
                 }
                 else
                 {
+                    // Time is only counted while pressed, so the blink period counts from the tap.
+                    this._time += (float)gameTime.ElapsedGameTime.TotalMilliseconds;
                     // _flashTime can go below 0 if the button is tapped more than it has toggles;
                     // then no toggle or event happens.
                     if (this._time > this._frametime && this._flashTime > 0)
@@ -230,8 +242,6 @@ namespace Zalvavo
                         this._time = 0;
                     }
                 }
-                // Time is only counted while pressed, so the blink period counts from the tap.
-                this._time += (float)gameTime.ElapsedGameTime.TotalMilliseconds;
             }
         }
 

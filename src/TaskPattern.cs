@@ -179,14 +179,12 @@ namespace Zalvavo
             }
             // While a level is selected, the current level's base flashes between its two frames
             // on a 400 ms cycle.
-            if (_selectedIndex != -1 && _nowlevelNumber <= _levelNumber)
+            if (_selectedIndex != -1 && _nowlevelNumber > 0 && _nowlevelNumber <= _levelNumber)
             {
                 if (_timer > 400)
                     _timer = 0;
                 else if (_timer > 200)
                 {
-                    // Assumes the current level number is at least 1, otherwise the index would be
-                    // -1.
                     _base[_nowlevelNumber - 1].FrameIndex = 0;
                 }
                 else if (_timer > 0)

@@ -227,7 +227,7 @@ namespace Zalvavo
         public override Rectangle TranRect(Rectangle rect)
         {
             Rectangle r = rect;
-            r.Inflate((int)(_transitionInflate.X * (_executeRatio - _lastexecuteRation)), (int)(_transitionInflate.Y * (_executeRatio - _lastexecuteRation)));
+            r.Inflate((int)Math.Round(_transitionInflate.X * _executeRatio) - (int)Math.Round(_transitionInflate.X * _lastexecuteRation), (int)Math.Round(_transitionInflate.Y * _executeRatio) - (int)Math.Round(_transitionInflate.Y * _lastexecuteRation));
             return r;
         }
         public override void Update(GameTime gameTime)

@@ -5,6 +5,6 @@ namespace Zalvavo
         Core, Cart, Iron, Generator, AccelationDevice, Shield,
         MonoBarrel, Shotgun, DoubleBarrel, Mortar, ChaseMissile, SniperRifle, DrillBarrel, Patriot, Flamegun,
         ShotRopeDevice,
-        None, Wheel
+        None, Wheel, Cross, DirectAdapter
     }
 }

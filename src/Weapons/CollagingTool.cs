@@ -621,6 +621,7 @@ namespace Zalvavo.Weapons
         public CollagingCross(Directs direct) : base(direct, 3, 3)
         {
             _attackQuantized = 0;
+            _name = AllTools.Cross;
             _activeAnyConnectBeFeedback = false;
             // The list already exists because the base constructor created it. Linked parts
             // receive a buff of strength 1.
@@ -668,6 +669,7 @@ namespace Zalvavo.Weapons
         public CollagingDirectAdapter(Directs direct) : base(direct, 2, 2)
         {
             _attackQuantized = 0;
+            _name = AllTools.DirectAdapter;
             _activeAnyConnectBeFeedback = false;
             _costEnergy = 7;
         }

@@ -138,7 +138,7 @@ namespace Zalvavo.Weapons
 
 			// Turns the world-space mass centre into body-local space, counting from the body's
 			// own centre.
-			this._massCenter = this._body.LocalCenter + (massCenter / this._mass - this._body.WorldCenter);
+			this._massCenter = this._body.LocalCenter + this._body.GetLocalVector(massCenter / this._mass - this._body.WorldCenter);
 			this._body.LocalCenter = this._massCenter;
 		}
 

@@ -69,6 +69,7 @@ namespace FarseerPhysics.Dynamics
         public void ResetMassData() { A.ResetMassData(); }
         public Vector2 GetLinearVelocityFromLocalPoint(Vector2 localPoint) { return A.GetLinearVelocityFromLocalPoint(localPoint); }
         public Vector2 GetLinearVelocityFromWorldPoint(Vector2 worldPoint) { return A.GetLinearVelocityFromWorldPoint(worldPoint); }
+        public Vector2 GetLocalVector(Vector2 worldVector) { return A.GetLocalVector(worldVector); }
 
         public Fixture CreateFixture(Shape shape)
         {

@@ -53,10 +53,10 @@ namespace Zalvavo.Weapons
 
             Vector2 rotatedVector = new Vector2(width, height);
             // The texture size is rotated by the clip rotation so the box matches how the sprite
-            // is drawn; unlike the other parts the result is not made absolute.
+            // is drawn; like the other parts the result is made absolute.
             rotatedVector = Extensions.Rotate(rotatedVector, MathHelper.ToDegrees(_animation.Rotation));
-            width = rotatedVector.X;
-            height = rotatedVector.Y;
+            width = Math.Abs(rotatedVector.X);
+            height = Math.Abs(rotatedVector.Y);
 
             _fixtures = new List<Fixture>();
             _fixtures.Add(FixtureFactory.AttachRectangle(ConvertUnits.ToSimUnits(width) * _animation.Scale.X,

@@ -92,6 +92,8 @@ namespace Zalvavo.Weapons
                         _flame = new Clip("Flame", Art.Game_Flame, 7, 1, new Vector2(1f, 1f), 34, 0, 2, WrapModel.Once);
                         _flame.Reset();
                         _flame.Start();
+                        _animation.IsReverse = false;
+                        _onFinishing = false;
                         _animation.Reset();
                         _animation.Start();
                         _onShot = true;

@@ -126,7 +126,7 @@ namespace Zalvavo.Weapons
                     {
                         _hook.BulletState = BulletState.Dead;
                     }
-                    else if (CostEnergyHandler != null && CostEnergyHandler(20) && !_hook.IsShoted)
+                    else if (!_hook.IsShoted && CostEnergyHandler != null && CostEnergyHandler(20))
                     {
                         _animation.Start();
                         // The docking joint must be removed before the shot, otherwise it would

@@ -46,8 +46,8 @@ namespace Zalvavo.Weapons
             float h = _animation.FrameRectangle[0].Height;
             Vector2 v = new Vector2(w, h);
             v = v.Rotate(MathHelper.ToDegrees(_animation.Rotation));
-            w = v.X;
-            h = v.Y;
+            w = Math.Abs(v.X);
+            h = Math.Abs(v.Y);
             _fixtures = new System.Collections.Generic.List<Fixture>();
             _fixtures.Add(FarseerPhysics.Factories.FixtureFactory.AttachRectangle(ConvertUnits.ToSimUnits(w) * _animation.Scale.X,
                                                             ConvertUnits.ToSimUnits(h) * _animation.Scale.Y,

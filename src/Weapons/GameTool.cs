@@ -168,10 +168,11 @@ namespace Zalvavo.Weapons
 				return _maxLife;
 			}
 			set {
+				float oldMaxLife = _maxLife;
 				_maxLife = value;
 				// Raising the cap lifts life with it only when life was already at or above the
 				// old cap, so a full part stays full. A damaged part keeps its current life.
-				if (_life >= _maxLife) {
+				if (_life >= oldMaxLife || _life >= _maxLife) {
 					//体力回復をバグ対応
 					_life = value;
 				}

@@ -9,13 +9,14 @@ using FarseerPhysics.Common;
 namespace Zalvavo.Weapons
 {
 	/// <summary>
-	/// A 1x2 part. It sets no life value and no name, so both keep the base class defaults.
+	/// A 1x2 part. It sets no life value, so that keeps the base class default.
 	/// </summary>
 	public class CollagingWheel : CollagingTool
 	{
 		public CollagingWheel (Directs direct) : base (direct, 1, 2)
 		{
 			_attackQuantized = 10;
+			_name = AllTools.Wheel;
 			_activeAnyConnectBeFeedback = false;
 			_costEnergy = 7;
 		}

@@ -104,6 +104,29 @@ namespace Zalvavo.Tests
         }
 
         [Fact]
+        public void TurnedPartThatOverlapsWaitsOffTheGridAndAPartDroppedOnTheCoreTakesItsPlace()
+        {
+            using (var host = AtMainScreen(setup: p => { p.AddTool(AllTools.MonoBarrel); p.AddTool(AllTools.MonoBarrel); }))
+            {
+                Square grid = Grid(Open<RobotStateScreen>(host, RobotButton));
+                Tap(host, ToolTab1);
+                host.Drag(PickerSlot0, RightOfCore);
+                for (int i = 0; i < 3; i++)
+                    Tap(host, Core);
+                // Turned Down, the barrel would cover the cart's cell below it.
+                Tap(host, new Vector2(252, 233));
+                Assert.Equal(new[] { AllTools.MonoBarrel }, grid.FloatingToolList.Select(t => t.Name));
+                Assert.Equal(new[] { AllTools.Cart, AllTools.Core }, grid.ToolList.Select(t => t.Name));
+
+                host.Drag(PickerSlot0, Core);
+                host.Frames(30);
+                Assert.Equal(new[] { AllTools.Cart, AllTools.MonoBarrel }, grid.ToolList.Select(t => t.Name));
+                Assert.Single(grid.FloatingToolList);
+                Assert.Equal(0f, grid.EnergyBar.Percent);
+            }
+        }
+
+        [Fact]
         public void ComposeMakesTheToolFromItsRecipeOnlyWithEnoughMaterials()
         {
             using (var host = AtMainScreen(setup: p => { p.AddMaterial(AllMaterials.Iron, 3); p.AddMaterial(AllMaterials.Barrel, 1); }))

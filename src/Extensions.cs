@@ -255,9 +255,7 @@ namespace Zalvavo
             int height = texture.Height;
 
             //get agency rectangle
-            int minusWidth = 0;
-            int minusHeight = 0;
-            Rectangle boundRect = new Rectangle(minusWidth, minusHeight, width, height);
+            Rectangle boundRect = new Rectangle(0, 0, width, height);
 
             boundRect = boundRect.CalculateBoundingRectangle(origin, position, scale, angle);
 

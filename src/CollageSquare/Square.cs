@@ -322,7 +322,15 @@ namespace Zalvavo.CollageSquare
                 item.Initialization();
             }
             EnergyBar = new ProgressBar(Art.ProgressBarFrame, Art.ProgressBarInner, Art.ProgressBarMask, Art.ProgressBarLight, new Rectangle(130, 440, 200, 20));
-            this.EnergyBar.AnimateAddPercent(((float)_nowEnergy / (float)_maxEnergy) - EnergyBar.Percent);
+            this.EnergyBar.AnimateAddPercent(GetEnergyShare() - EnergyBar.Percent);
+        }
+
+        /// <summary>
+        /// nowEnergy / maxEnergy, or 0 when there is no capacity (no core on the board).
+        /// </summary>
+        private float GetEnergyShare()
+        {
+            return this._maxEnergy == 0 ? 0f : (float)this._nowEnergy / (float)this._maxEnergy;
         }
 
         /// <summary>
@@ -1258,7 +1266,7 @@ namespace Zalvavo.CollageSquare
             {
                 // The bar is moved by the difference from its current percent, so it animates to
                 // nowEnergy / maxEnergy rather than jumping there.
-                this.EnergyBar.AnimateAddPercent((this._maxEnergy == 0 ? 0f : ((float)this._nowEnergy / (float)this._maxEnergy)) - EnergyBar.Percent);
+                this.EnergyBar.AnimateAddPercent(GetEnergyShare() - EnergyBar.Percent);
             }
         }
 

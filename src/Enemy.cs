@@ -324,9 +324,8 @@ namespace Zalvavo
         }
         public virtual void AIStateUpdate()
         {
-            // Any damage at all sets Attacktive and returns, so Weak is only reached when MaxLife
-            // is 0 or less.
-            if (_life < _maxLife)
+            // Damage sets Attacktive; a third of MaxLife or less sets Weak.
+            if (_life < _maxLife && _life > _maxLife/3)
             {
                 _aiState = AIState.Attacktive;
                 return;

@@ -68,6 +68,19 @@ namespace Zalvavo.Tests
         }
 
         [Fact]
+        public void HitEnemyTurnsAttacktiveAndAtAThirdOfItsLifeWeak()
+        {
+            var enemy = EnemyAt(300, 0);
+            enemy.OnBeAttacked(5, Vector2.Zero);
+            enemy.AIStateUpdate();
+            Assert.Equal(AIState.Attacktive, enemy.AIState);
+
+            enemy.OnBeAttacked(10, Vector2.Zero);
+            enemy.AIStateUpdate();
+            Assert.Equal(AIState.Weak, enemy.AIState);
+        }
+
+        [Fact]
         public void ChaseMissileSensorSteersButDoesNotHit()
         {
             var enemy = EnemyAt(200, -150);
